@@ -38,7 +38,7 @@ public class RandomlyCOllision : MonoBehaviour {
 
 		// Applies only in scenes with build index 1 or 2.
 		if (Application.loadedLevel == 1 || Application.loadedLevel == 2) {
-			if (selectTarget.target = TargetCars [2]) {
+			if (selectTarget.target == TargetCars [2]) {
 				changeTarget ();
 			}
 
