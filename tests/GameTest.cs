@@ -24,10 +24,14 @@ public abstract class GameTest {
 		Screen.orientation = ScreenOrientation.Portrait;
 	}
 
-	/// <summary>A derby arena built in the given level, its first frame run and OK pressed.</summary>
-	protected static Levels.Derby Derby (int level = 1) {
+	/// <summary>
+	/// A derby arena built in the given level, its first frame run (after what the test sets before
+	/// Start) and OK pressed.
+	/// </summary>
+	protected static Levels.Derby Derby (int level = 1, Action<Levels.Derby> beforeStart = null) {
 		Application.LoadLevel (level);
 		Levels.Derby d = Levels.BuildDerby ();
+		beforeStart?.Invoke (d);
 		Engine.Step (Frame);
 		d.ui.BtnOk ();
 		return d;
@@ -39,6 +43,20 @@ public abstract class GameTest {
 		Engine.Step (Frame);
 		r.ui.BtnOk ();
 		return r;
+	}
+
+	/// <summary>Makes RandomlyCOllision or RandomlyCOllision1 roll this number from now on.</summary>
+	protected static void Rolls (dynamic rival, int roll) {
+		rival.a = roll;
+		rival.b = roll + 1;
+	}
+
+	/// <summary>Not done just before the given time, done at it.</summary>
+	protected static void TakesExactly (float seconds, Func<bool> done) {
+		Run (seconds - Frame);
+		Assert.False (done ());
+		Engine.Step (Frame);
+		Assert.True (done ());
 	}
 
 	protected static void Run (float seconds) {

@@ -21,8 +21,7 @@ public class JobTests : GameTest {
 	public void Job02_EachRollFromOneToFivePicksItsRival () {
 		RandomlyCOllision r = Derby ().enemies [0].GetComponent<RandomlyCOllision> ();
 		for (int roll = 1; roll <= 5; roll++) {
-			r.a = roll;
-			r.b = roll + 1;
+			Rolls (r, roll);
 			r.enabled = false;
 			r.enabled = true;
 			Assert.Same (r.TargetCars [roll - 1], r.selectTarget.target);
@@ -31,17 +30,11 @@ public class JobTests : GameTest {
 
 	[Fact]
 	public void Job03_ChaserSteersAtItsRivalAndPicksAgainEvery4Seconds () {
-		Application.LoadLevel (1);
-		Levels.Derby d = Levels.BuildDerby ();
+		Levels.Derby d = Derby (1, x => Rolls (x.chaser.GetComponent<RandomlyCOllision1> (), 2));
 		RandomlyCOllision1 r = d.chaser.GetComponent<RandomlyCOllision1> ();
-		r.a = 2;
-		r.b = 3;
-		Engine.Step (Frame);
-		d.ui.BtnOk ();
 		Assert.Same (r.TargetCars [1], d.chaser.target);
 		double before = Angle (d.chaser.transform.forward, d.chaser.target.position - d.chaser.transform.position);
-		r.a = 3;
-		r.b = 4;
+		Rolls (r, 3);
 		Engine.Step (Frame);
 		Assert.Equal (before - 0.25, Angle (d.chaser.transform.forward, d.chaser.target.position - d.chaser.transform.position), 4);
 		Run (3.9f);
@@ -162,10 +155,7 @@ public class JobTests : GameTest {
 
 	[Fact]
 	public void Job13_ScreenFitStretchesTheSpriteAndPlacesLayoutPoints () {
-		Application.LoadLevel (1);
-		Levels.Derby d = Levels.BuildDerby ();
-		d.hud.transform.localPosition = new Vector3 (100, 5, 0);
-		Engine.Step (Frame);
+		Levels.Derby d = Derby (1, x => x.hud.transform.localPosition = new Vector3 (100, 5, 0));
 		Assert.Equal (ScreenOrientation.LandscapeLeft, Screen.orientation);
 		Assert.Equal (0.6 * 1280 / 720, d.hud.transform.localScale.x, 4);
 		Assert.Equal (60.0 * 1280 / 720, d.hud.transform.localPosition.x, 3);
