@@ -26,7 +26,6 @@ namespace UnityEngine {
 			frame++;
 			Time.deltaTime = seconds * Time.timeScale;
 			now += Time.deltaTime;
-			Time.time = (float)now;
 			foreach (MonoBehaviour b in Running ()) {
 				if (!b.started && Runs (b)) {
 					b.started = true;
@@ -299,10 +298,6 @@ namespace UnityEngine {
 			}
 			return dir * (from + Mathf.Clamp (to - from, -maxMagnitudeDelta, maxMagnitudeDelta));
 		}
-
-		public override string ToString () {
-			return "(" + x.ToString ("F1") + ", " + y.ToString ("F1") + ", " + z.ToString ("F1") + ")";
-		}
 	}
 
 	public struct Quaternion {
@@ -360,7 +355,7 @@ namespace UnityEngine {
 	}
 
 	public static class Time {
-		public static float deltaTime, time, timeScale = 1;
+		public static float deltaTime, timeScale = 1;
 	}
 
 	public enum KeyCode { Escape, UpArrow, DownArrow }
