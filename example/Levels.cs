@@ -189,10 +189,11 @@ public static class Levels {
 		/// </summary>
 		public void Pass (int i, GameObject trigger) {
 			if (!trigger.activeInHierarchy) return;
+			Collider entered = trigger.GetComponent<Collider> ();
 			cars [i].transform.position = trigger.transform.position;
 			trigger.SendMessage ("OnTriggerEnter", cars [i].GetComponent<Collider> ());
-			cars [i].SendMessage ("OnTriggerEnter", trigger.GetComponent<Collider> ());
-			laps [i].gameObject.SendMessage ("OnTriggerEnter", trigger.GetComponent<Collider> ());
+			cars [i].SendMessage ("OnTriggerEnter", entered);
+			laps [i].gameObject.SendMessage ("OnTriggerEnter", entered);
 		}
 	}
 
@@ -276,8 +277,9 @@ public static class Levels {
 
 	/// <summary>What physics sends when two bodies touch (enter) or part (exit).</summary>
 	public static void Touch (GameObject a, GameObject b, bool enter = true) {
-		Vector3 at = (a.transform.position + b.transform.position) / 2;
-		a.SendMessage (enter ? "OnCollisionEnter" : "OnCollisionExit", new Collision { gameObject = b, contacts = new[] { new ContactPoint { point = at } } });
-		b.SendMessage (enter ? "OnCollisionEnter" : "OnCollisionExit", new Collision { gameObject = a, contacts = new[] { new ContactPoint { point = at } } });
+		string message = enter ? "OnCollisionEnter" : "OnCollisionExit";
+		ContactPoint[] contacts = { new ContactPoint { point = (a.transform.position + b.transform.position) / 2 } };
+		a.SendMessage (message, new Collision { gameObject = b, contacts = contacts });
+		b.SendMessage (message, new Collision { gameObject = a, contacts = contacts });
 	}
 }

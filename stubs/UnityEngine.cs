@@ -62,6 +62,7 @@ namespace UnityEngine {
 	class Routine {
 		internal MonoBehaviour owner;
 		internal IEnumerator it;
+		internal bool stopped;
 		double until;
 		int frame;
 
@@ -74,16 +75,22 @@ namespace UnityEngine {
 				more = false;
 			}
 			if (!more) {
-				Engine.routines.Remove (this);
+				Stop ();
 				return;
 			}
 			frame = Engine.frame;
 			until = Engine.now + (it.Current is WaitForSeconds w ? w.seconds : 0);
 		}
 
+		internal void Stop () {
+			stopped = true;
+			Engine.routines.Remove (this);
+		}
+
+		/// <summary>Resumes the routine when it is due, unless it was stopped earlier in this frame.</summary>
 		internal void Tick () {
-			if (!owner || !owner.gameObject.activeInHierarchy) Engine.routines.Remove (this);
-			else if (Engine.routines.Contains (this) && Engine.frame > frame && Engine.now + 1e-6 >= until) Next ();
+			if (!owner || !owner.gameObject.activeInHierarchy) Stop ();
+			else if (!stopped && Engine.frame > frame && Engine.now + 1e-6 >= until) Next ();
 		}
 	}
 
@@ -143,7 +150,8 @@ namespace UnityEngine {
 
 		/// <summary>Sends Awake, OnEnable or OnDisable to the behaviours of every object that this switches.</summary>
 		public void SetActive (bool value) {
-			List<GameObject> before = Engine.scene.Where (g => g.activeInHierarchy).ToList ();
+			if (active == value) return;
+			HashSet<GameObject> before = Engine.scene.Where (g => g.activeInHierarchy).ToHashSet ();
 			active = value;
 			foreach (GameObject g in Engine.scene.ToList ()) {
 				if (g.activeInHierarchy != before.Contains (g)) {
@@ -220,7 +228,7 @@ namespace UnityEngine {
 		}
 
 		public void StopCoroutine (IEnumerator routine) {
-			Engine.routines.RemoveAll (r => r.it == routine);
+			foreach (Routine r in Engine.routines.Where (r => r.it == routine).ToList ()) r.Stop ();
 		}
 	}
 
