@@ -160,7 +160,9 @@ namespace UnityEngine {
 			}
 		}
 
+		/// <summary>As in the engine, an object holds one Rigidbody: asking for a second gives null.</summary>
 		public T AddComponent<T> () where T : Component, new() {
+			if (typeof (T) == typeof (Rigidbody) && GetComponent<T> () != null) return null;
 			T c = new T { gameObject = this };
 			components.Add (c);
 			if (c is MonoBehaviour b && activeInHierarchy) b.Wake (true);
@@ -168,6 +170,7 @@ namespace UnityEngine {
 		}
 
 		public T GetComponent<T> () {
+			if (destroyed) throw new InvalidOperationException (name + " has been destroyed but is still used");
 			return components.OfType<T> ().FirstOrDefault ();
 		}
 
