@@ -80,7 +80,10 @@ public class CarControllerMine : MonoBehaviour {
 			brake = -1.0f * Mathf.Clamp (Input.GetAxis ("Vertical"), -1.0f, 0);
 			blCollider .brakeTorque = wheelBrake * brake ;
 			brCollider.brakeTorque = wheelBrake * brake ;
-		} 			
+		} else {
+			blCollider .brakeTorque = 0;
+			brCollider.brakeTorque = 0;
+		}
 		if (target != null) {
 			Vector3 DirectionTarget1 = target.position - transform.position;
 			// The body turns toward target by at most 2.5 radians per second.

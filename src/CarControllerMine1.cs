@@ -61,7 +61,10 @@ public class CarControllerMine1 : MonoBehaviour {
 			brake = -1.0f * Mathf.Clamp (Input.GetAxis ("Vertical"), -1.0f, 0);
 			blCollider .brakeTorque = wheelBrake * brake ;
 			brCollider.brakeTorque = wheelBrake * brake ;
-		} 			
+		} else {
+			blCollider .brakeTorque = 0;
+			brCollider.brakeTorque = 0;
+		}
 		Vector3 DirectionTarget = target.position - transform.position;
 		// The body turns toward target by at most 2.5 radians per second.
 		Vector3 dir = Vector3.RotateTowards (transform.forward, DirectionTarget, (Time.deltaTime) * 2.5f, 0.0f);

@@ -17,6 +17,7 @@ public class enemyHandling : MonoBehaviour {
     public bool add;
     GameObject[] sparking;
     public GameObject audioSource;
+    bool wrecked;
 
 
     void Awake(){
@@ -31,9 +32,10 @@ public class enemyHandling : MonoBehaviour {
 	void Update () {
         // Sparks are gathered each frame so destroySpark clears those present when it runs.
         sparking = GameObject.FindGameObjectsWithTag("spark");
-        // Runs every frame while the bar is empty, so the wreck coroutine starts again each frame.
-        if (enemyBar.value <= 0)
+        // Runs once when the bar empties: wrecked keeps the wreck coroutine from starting again.
+        if (enemyBar.value <= 0 && !wrecked)
         {
+            wrecked = true;
             audioSource.SetActive(true);
             enemyBar.gameObject.SetActive(false);
             add = true;

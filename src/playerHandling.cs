@@ -19,6 +19,7 @@ public class playerHandling : MonoBehaviour
 	public GameObject[] Cars;
 	public GameObject endingCamera;
 	public bool add = false;
+	bool wrecked, won;
 
     #endregion
 
@@ -34,15 +35,17 @@ public class playerHandling : MonoBehaviour
     void Update()
     {
 		enemies = GameObject.FindGameObjectsWithTag ("enemy");
-		if (enemies.Length == 0) {
+		if (enemies.Length == 0 && !won) {
 			endingCamera.SetActive (true);
+			won = true;
 			StartCoroutine(showDia_Success ());
 		}
         sliderValue.text = playerSlider.value.ToString();
-        if (playerSlider.value <= 0)
+        if (playerSlider.value <= 0 && !wrecked)
         {
 			endingCamera.SetActive (true);
 			add = true;
+			wrecked = true;
             StartCoroutine(destroyCar());
         }
     }

@@ -44,13 +44,18 @@ public class RuleTests : GameTest {
 	[Fact]
 	public void DownArrowBrakesTheRearByTheAxisAndEscapeReloads () {
 		Levels.Derby d = Derby ();
-		UnityEngine.Object.Destroy (d.chaser.gameObject);
 		CarControllerMine c = d.enemies [0].playercar;
 		Input.SetKey (KeyCode.DownArrow, true);
 		Input.SetAxis ("Vertical", -0.5f);
 		Engine.Step (Frame);
 		Assert.Equal (150, c.blCollider.brakeTorque);
-		Assert.Equal (150, c.brCollider.brakeTorque);
+		Assert.Equal (150, d.chaser.brCollider.brakeTorque);
+		Input.SetKey (KeyCode.DownArrow, false);
+		Engine.Step (Frame);
+		Assert.Equal (0, c.brCollider.brakeTorque);
+		Assert.Equal (0, d.chaser.blCollider.brakeTorque);
+		UnityEngine.Object.Destroy (d.chaser.gameObject);
+		Input.SetKey (KeyCode.DownArrow, true);
 		Input.SetAxis ("Vertical", 0.5f);
 		Engine.Step (Frame);
 		Assert.Equal (0, c.blCollider.brakeTorque);
@@ -223,7 +228,7 @@ public class RuleTests : GameTest {
 		Assert.True (e.engineSmoke.activeSelf);
 		Assert.Equal (0, e.playercar.wheelSpeed);
 		Assert.All (e.tire, t => Assert.NotNull (t.GetComponent<Rigidbody> ()));
-		Run (1);
+		Assert.DoesNotContain ("Exception", Printed (() => Run (2)));
 		Assert.All (e.tire, t => Assert.False (t));
 	}
 
@@ -245,7 +250,7 @@ public class RuleTests : GameTest {
 		TakesExactly (1, () => d.handling.smoke.activeSelf);
 		Assert.Equal (1700, d.handling.tires [3].GetComponent<Rigidbody> ().mass);
 		Assert.NotNull (d.handling.tires [3].GetComponent<BoxCollider> ());
-		TakesExactly (5, () => d.ui.dia_failed.activeSelf);
+		Assert.DoesNotContain ("Exception", Printed (() => TakesExactly (5, () => d.ui.dia_failed.activeSelf)));
 	}
 
 	[Fact]
