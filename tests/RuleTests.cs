@@ -48,12 +48,11 @@ public class RuleTests : GameTest {
 		Input.SetKey (KeyCode.DownArrow, true);
 		Input.SetAxis ("Vertical", -0.5f);
 		Engine.Step (Frame);
-		Assert.Equal (150, c.blCollider.brakeTorque);
-		Assert.Equal (150, d.chaser.brCollider.brakeTorque);
+		WheelCollider[] rear = { c.blCollider, c.brCollider, d.chaser.blCollider, d.chaser.brCollider };
+		Assert.All (rear, w => Assert.Equal (150, w.brakeTorque));
 		Input.SetKey (KeyCode.DownArrow, false);
 		Engine.Step (Frame);
-		Assert.Equal (0, c.brCollider.brakeTorque);
-		Assert.Equal (0, d.chaser.blCollider.brakeTorque);
+		Assert.All (rear, w => Assert.Equal (0, w.brakeTorque));
 		UnityEngine.Object.Destroy (d.chaser.gameObject);
 		Input.SetKey (KeyCode.DownArrow, true);
 		Input.SetAxis ("Vertical", 0.5f);
