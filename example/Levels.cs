@@ -97,12 +97,11 @@ public static class Levels {
 	}
 
 	/// <summary>
-	/// A derby arena: camera, HUD sprite, spinning pickup, level screen, the player's car with its
+	/// A derby arena: HUD sprite, spinning pickup, level screen, the player's car with its
 	/// front collider, three opponents and a chaser.
 	/// </summary>
 	public static Derby BuildDerby () {
 		Derby d = new Derby ();
-		Obj ("Main Camera", null, "MainCamera").AddComponent<Camera> ();
 		d.hud = Obj ("HUD");
 		d.hud.AddComponent<SpriteRenderer> ();
 		d.hud.AddComponent<Multires> ();
@@ -204,7 +203,6 @@ public static class Levels {
 	/// </summary>
 	public static Race BuildRace (int waypoints) {
 		Race r = new Race ();
-		Obj ("Main Camera", null, "MainCamera").AddComponent<Camera> ();
 		r.waypoints = new GameObject[waypoints];
 		Transform[] targets = new Transform[waypoints];
 		for (int i = 0; i < waypoints; i++) {

@@ -436,20 +436,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public class Camera : Behaviour {
-		/// <summary>The first active, enabled camera tagged "MainCamera".</summary>
-		public static Camera main {
-			get { return GameObject.FindGameObjectsWithTag ("MainCamera").Select (g => g.GetComponent<Camera> ()).FirstOrDefault (c => c && c.enabled); }
-		}
-
-		/// <summary>A plain mapping: the point as it is.</summary>
-		public Vector3 WorldToScreenPoint (Vector3 position) {
-			return position;
-		}
-	}
-
-	public class Renderer : Component { }
-	public class SpriteRenderer : Renderer { }
+	public class SpriteRenderer : Component { }
 	public class Collider : Component { }
 	public class BoxCollider : Collider { }
 
