@@ -55,10 +55,6 @@ public class CarControllerMine : MonoBehaviour {
 		}
 		// The center of mass is reapplied on every physics step from centerMass.
 		GetComponent<Rigidbody> ().centerOfMass = centerMass;
-		if (target != null) {
-			Vector3 DirectionTarget1 = target.position - transform.position;
-		}
-
 		// While reversing, the backward torque set on collision stays in place because nothing
 		// here overwrites it.
 		if (moveFront) {
@@ -85,16 +81,16 @@ public class CarControllerMine : MonoBehaviour {
 			brCollider.brakeTorque = 0;
 		}
 		if (target != null) {
-			Vector3 DirectionTarget1 = target.position - transform.position;
+			Vector3 DirectionTarget = target.position - transform.position;
 			// The body turns toward target by at most 2.5 radians per second.
-			Vector3 dir = Vector3.RotateTowards (transform.forward, DirectionTarget1, (Time.deltaTime) * 2.5f, 0.0f);
+			Vector3 dir = Vector3.RotateTowards (transform.forward, DirectionTarget, (Time.deltaTime) * 2.5f, 0.0f);
 			transform.rotation = Quaternion.LookRotation (dir);
 
 			// Only the first two entries of leftrightTires are steered, so the array needs at
 			// least two.
 			for (int i = 0; i < 2; i++) {
 
-				Vector3 TireDir = Vector3.RotateTowards (leftrightTires [i].transform.forward, DirectionTarget1, Time.deltaTime, 0.0f);
+				Vector3 TireDir = Vector3.RotateTowards (leftrightTires [i].transform.forward, DirectionTarget, Time.deltaTime, 0.0f);
 				leftrightTires [i].transform.rotation = Quaternion.LookRotation (TireDir);
 
 			}

@@ -42,7 +42,7 @@ public class CarControllerMine1 : MonoBehaviour {
 			tires [i].transform.Rotate (15.0f, 0, 0);
 		}
 		GetComponent<Rigidbody> ().centerOfMass = centerMass;
-		Vector3 DirectionTarget1 = target.position - transform.position;
+		Vector3 DirectionTarget = target.position - transform.position;
 		if (moveFront) {
 			Accelerate = 1;
 			flCollider .motorTorque = wheelSpeed * Accelerate ;
@@ -65,7 +65,6 @@ public class CarControllerMine1 : MonoBehaviour {
 			blCollider .brakeTorque = 0;
 			brCollider.brakeTorque = 0;
 		}
-		Vector3 DirectionTarget = target.position - transform.position;
 		// The body turns toward target by at most 2.5 radians per second.
 		Vector3 dir = Vector3.RotateTowards (transform.forward, DirectionTarget, (Time.deltaTime) * 2.5f, 0.0f);
 		transform.rotation = Quaternion.LookRotation (dir);
