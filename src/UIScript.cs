@@ -174,9 +174,9 @@ public class UIScript : MonoBehaviour
 	/// <summary>
 	/// Shows or hides every object in hideAll, used to clear the HUD while a dialog is open.
 	/// </summary>
-	void DeactiveActiveAll(bool a){
+	void DeactiveActiveAll(bool active){
 		foreach (GameObject element in hideAll) {
-			element.SetActive (a);
+			element.SetActive (active);
 		}
 
     }

@@ -136,12 +136,12 @@ public class enemyHandling : MonoBehaviour {
             }
         }
         
-        StartCoroutine(removeRigidBodyFromTire());
+        StartCoroutine(destroyTires());
     }
     /// <summary>
     /// One second after the wreck the tire objects are destroyed.
     /// </summary>
-    IEnumerator removeRigidBodyFromTire()
+    IEnumerator destroyTires()
     {
         yield return new WaitForSeconds(1);
         for (int i = 0; i < tire.Length; i++)
