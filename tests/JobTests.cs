@@ -1,10 +1,10 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>One short test for each job of the game, numbered as ../shared/JOBS.md lists them.</summary>
+/// <summary>One short test for each job of the game.</summary>
 public class JobTests : GameTest {
 	[Fact]
-	public void Job01_OpponentDrivesAndTurnsTowardItsTarget () {
+	public void OpponentDrivesAndTurnsTowardItsTarget () {
 		CarControllerMine c = Derby ().enemies [0].playercar;
 		Vector3 right = new Vector3 (1, 0, 0);
 		c.target = new GameObject ("Mark").transform;
@@ -18,7 +18,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job02_EachRollFromOneToFivePicksItsRival () {
+	public void EachRollFromOneToFivePicksItsRival () {
 		RandomlyCOllision r = Derby ().enemies [0].GetComponent<RandomlyCOllision> ();
 		for (int roll = 1; roll <= 5; roll++) {
 			Rolls (r, roll);
@@ -29,7 +29,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job03_ChaserSteersAtItsRivalAndPicksAgainEvery4Seconds () {
+	public void ChaserSteersAtItsRivalAndPicksAgainEvery4Seconds () {
 		Levels.Derby d = Derby (1, x => Rolls (x.chaser.GetComponent<RandomlyCOllision1> (), 2));
 		RandomlyCOllision1 r = d.chaser.GetComponent<RandomlyCOllision1> ();
 		Assert.Same (r.TargetCars [1], d.chaser.target);
@@ -44,7 +44,7 @@ public class JobTests : GameTest {
 	[Theory]
 	[InlineData (4)]
 	[InlineData (6)]
-	public void Job04_EachWaypointPointsAtTheNextAndTheLastAtTheFirst (int waypoints) {
+	public void EachWaypointPointsAtTheNextAndTheLastAtTheFirst (int waypoints) {
 		Levels.Race r = Race (waypoints);
 		for (int i = 0; i < waypoints; i++) {
 			r.Pass (1, r.waypoints [i]);
@@ -53,7 +53,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job05_ThePlayersLastLapTakesThePlaceAndSucceeds () {
+	public void ThePlayersLastLapTakesThePlaceAndSucceeds () {
 		PlayerPrefs.SetInt ("Success", 1);
 		Levels.Race r = Race ();
 		Assert.Equal (0, PlayerPrefs.GetInt ("Success"));
@@ -69,7 +69,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job06_AGoodPlaceOpensTheSuccessDialog () {
+	public void AGoodPlaceOpensTheSuccessDialog () {
 		Levels.Race r = Race ();
 		r.finish.position = 3;
 		PlayerPrefs.SetInt ("Success", 1);
@@ -79,7 +79,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job07_CounterCountsThePlayerAndAfterItsSecondLapAnyCar () {
+	public void CounterCountsThePlayerAndAfterItsSecondLapAnyCar () {
 		Levels.Race r = Race ();
 		r.Pass (0, r.halfway);
 		r.Pass (1, r.lapLine);
@@ -91,7 +91,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job08_StandingsListEachPlaceAndName () {
+	public void StandingsListEachPlaceAndName () {
 		Levels.Race r = Race ();
 		r.Pass (0, r.waypoints [0]);
 		r.Pass (0, r.waypoints [1]);
@@ -103,7 +103,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job09_ThePlayersFrontHitDamagesBothThrowsThemUpAndSparks () {
+	public void ThePlayersFrontHitDamagesBothThrowsThemUpAndSparks () {
 		Levels.Derby d = Derby ();
 		enemyHandling e = d.enemies [0];
 		Levels.Touch (e.gameObject, d.front);
@@ -118,7 +118,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job10_PlayerDrivesTheSavedVehicleRamsForFourAndShowsHealth () {
+	public void PlayerDrivesTheSavedVehicleRamsForFourAndShowsHealth () {
 		PlayerPrefs.SetInt ("Vehicle", 2);
 		Levels.Derby d = Derby ();
 		Assert.True (d.handling.Cars [1].activeSelf);
@@ -130,7 +130,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job11_LevelScreenWaitsForOkAndCountsAPickup () {
+	public void LevelScreenWaitsForOkAndCountsAPickup () {
 		PlayerPrefs.SetInt ("SelectedTruck", 1);
 		Application.LoadLevel (1);
 		Levels.Derby d = Levels.BuildDerby ();
@@ -148,13 +148,13 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job12_NextButtonLoadsTheNextLevel () {
+	public void NextButtonLoadsTheNextLevel () {
 		Race ().next.btn_NextLevel ();
 		Assert.Equal (4, Application.loadedLevel);
 	}
 
 	[Fact]
-	public void Job13_ScreenFitStretchesTheSpriteAndPlacesLayoutPoints () {
+	public void ScreenFitStretchesTheSpriteAndPlacesLayoutPoints () {
 		Levels.Derby d = Derby (1, x => x.hud.transform.localPosition = new Vector3 (100, 5, 0));
 		Assert.Equal (ScreenOrientation.LandscapeLeft, Screen.orientation);
 		Assert.Equal (0.6 * 1280 / 720, d.hud.transform.localScale.x, 4);
@@ -164,7 +164,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job14_SpinningObjectTurnsSpeedDegreesASecond () {
+	public void SpinningObjectTurnsSpeedDegreesASecond () {
 		Transform pickup = Derby ().pickup.transform;
 		Vector3 before = pickup.forward;
 		Run (1);
