@@ -103,7 +103,6 @@ public static class Levels {
 	public static Derby BuildDerby () {
 		Derby d = new Derby ();
 		d.hud = Obj ("HUD");
-		d.hud.AddComponent<SpriteRenderer> ();
 		d.hud.AddComponent<Multires> ();
 		d.pickup = Obj ("Coin");
 		ObjectRotation spin = d.pickup.AddComponent<ObjectRotation> ();

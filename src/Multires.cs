@@ -4,7 +4,6 @@ public class Multires : MonoBehaviour {
 
 	private float layoutWidth;
 	private float layoutHeight;
-	private SpriteRenderer render;
 
 	void Start () {
 		layoutWidth = 800f;
@@ -12,7 +11,6 @@ public class Multires : MonoBehaviour {
 		float screenWidth = Screen.width;
 		float screenHeight = Screen.height;
 		Screen.orientation = ScreenOrientation.LandscapeLeft;
-		render = gameObject.GetComponent<SpriteRenderer>();
 		float scaleX = transform.localScale.x;
 		// Width scales by the current aspect over 800:480. For example, 1920x1080 gives 0.6 *
 		// 1.778 ≈ 1.067, so a scale x of 1 becomes about 1.067.

@@ -436,7 +436,6 @@ namespace UnityEngine {
 		}
 	}
 
-	public class SpriteRenderer : Component { }
 	public class Collider : Component { }
 	public class BoxCollider : Collider { }
 
